@@ -569,6 +569,7 @@ public class MainScript : MonoBehaviour {
             instantiatedSoulButtonCoordinates.x = Random.Range(-270f, 270f);
             instantiatedSoulButtonCoordinates.y = Random.Range(-300f, 300f);
             instantiatedSoulButton.localPosition = instantiatedSoulButtonCoordinates;
+            instantiatedSoulButton.GetComponent<Button>().onClick.AddListener(() => { soulClick(instantiatedSoulButton); });
         }
 
         if (isSoulFull) timeRemain.gameObject.SetActive(false);

@@ -181,11 +181,11 @@ public class MainSceneTests : Play
         PlayerPrefs.SetInt("init", 1);
         PlayerPrefs.SetInt("isSoulFull", 0);
         PlayerPrefs.SetInt("soulsToTap", 10);
-        PlayerPrefs.SetString("lastSoulTime", (DateTime.Now.Ticks - TimeSpan.FromSeconds(19.5).Ticks).ToString());
+        PlayerPrefs.SetString("lastSoulTime", (DateTime.Now.Ticks - TimeSpan.FromSeconds(18.8).Ticks).ToString());
         Launch();
         Click(Main + "soulButton");
         Assert.Equal(10, At("Canvas/pointBack/soulsArea").childCount);
-        Thread.Sleep(600);
+        Thread.Sleep(1500);
         Wait(0.1);
         Assert.Equal(11, At("Canvas/pointBack/soulsArea").childCount);
         Click("Canvas/pointBack/soulsArea/10");
@@ -387,7 +387,7 @@ public class MainSceneTests : Play
         PlayerPrefs.SetInt("adoptSlot0partnerLike", 10);
         PlayerPrefs.SetInt("adoptSlot0like", 14);
         PlayerPrefs.SetInt("adoptSlot1partnerRotate", 0);
-        PlayerPrefs.SetInt("adoptSlot1partnerLike", 98);
+        PlayerPrefs.SetInt("adoptSlot1partnerLike", 99);
         PlayerPrefs.SetInt("adoptSlot1like", 100);
         Launch();
         int like = PlayerPrefs.GetInt("adoptSlot0partnerLike");

@@ -78,10 +78,8 @@ public class NoDestroyScript : MonoBehaviour
     /// </summary>
     public void ShowRewardedAd(int count)
     {
-        RewardedAds.Show(isFinished =>
+        showAd(count, () =>
         {
-            if (isFinished == false) return;
-            PlayerPrefs.SetInt("adsCount", count + 1);
             MainScript mainScript = FindObjectOfType<MainScript>();
             if (mainScript != null) mainScript.randomItem();
         });
@@ -92,12 +90,20 @@ public class NoDestroyScript : MonoBehaviour
     /// </summary>
     public void ShowRewardedAdoptAd(int count)
     {
+        showAd(count, () =>
+        {
+            AdoptScript adoptScript = FindObjectOfType<AdoptScript>();
+            if (adoptScript != null) adoptScript.increaseSouls();
+        });
+    }
+
+    void showAd(int count, System.Action reward)
+    {
         RewardedAds.Show(isFinished =>
         {
             if (isFinished == false) return;
             PlayerPrefs.SetInt("adsCount", count + 1);
-            AdoptScript adoptScript = FindObjectOfType<AdoptScript>();
-            if (adoptScript != null) adoptScript.increaseSouls();
+            reward();
         });
     }
 }

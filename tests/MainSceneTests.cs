@@ -153,22 +153,27 @@ public class MainSceneTests : Play
         Assert.False(Shown("Canvas/pointBack"));
     }
 
-    [Fact]
-    public void Souls_ComeBackEveryTwentySecondsUpToFifty()
+    /// <summary>A later launch whose countdown started that long ago.</summary>
+    static void Refilling(int soulsToTap, double secondsAgo)
     {
         PlayerPrefs.SetInt("init", 1);
         PlayerPrefs.SetInt("isSoulFull", 0);
-        PlayerPrefs.SetInt("soulsToTap", 47);
-        PlayerPrefs.SetString("lastSoulTime", (DateTime.Now.Ticks - TimeSpan.FromSeconds(41).Ticks).ToString());
+        PlayerPrefs.SetInt("soulsToTap", soulsToTap);
+        PlayerPrefs.SetString("lastSoulTime", (DateTime.Now.Ticks - TimeSpan.FromSeconds(secondsAgo).Ticks).ToString());
         Launch();
+    }
+
+    [Fact]
+    public void Souls_ComeBackEveryTwentySecondsUpToFifty()
+    {
+        Refilling(47, 41);
         Wait(0.2);
         // Two whole intervals have passed: two souls, and the countdown goes on.
         Assert.Equal(49, PlayerPrefs.GetInt("soulsToTap"));
         Assert.Equal(0, PlayerPrefs.GetInt("isSoulFull"));
         Assert.True(Shown("Canvas/timeRemain"));
 
-        PlayerPrefs.SetString("lastSoulTime", (DateTime.Now.Ticks - TimeSpan.FromSeconds(200).Ticks).ToString());
-        Launch();
+        Refilling(49, 200);
         Wait(0.2);
         Assert.Equal(50, PlayerPrefs.GetInt("soulsToTap"));
         Assert.Equal(1, PlayerPrefs.GetInt("isSoulFull"));
@@ -178,11 +183,7 @@ public class MainSceneTests : Play
     [Fact]
     public void Souls_ComeBackWhileTheTappingScreenIsOpen()
     {
-        PlayerPrefs.SetInt("init", 1);
-        PlayerPrefs.SetInt("isSoulFull", 0);
-        PlayerPrefs.SetInt("soulsToTap", 10);
-        PlayerPrefs.SetString("lastSoulTime", (DateTime.Now.Ticks - TimeSpan.FromSeconds(18.8).Ticks).ToString());
-        Launch();
+        Refilling(10, 18.8);
         Click(Main + "soulButton");
         Assert.Equal(10, At("Canvas/pointBack/soulsArea").childCount);
         Thread.Sleep(1500);

@@ -301,7 +301,7 @@ public static class Scenes
         Add<Text>("name1", couple);
         Add<Text>("name2", couple);
         Add<Image>("frame", couple);
-        Add<Text>("alert", couple);
+        Add<Text>("alert", couple, false);
 
         adopt.namePopup = Add("namePopup", c, false);
         Transform name = adopt.namePopup.transform;

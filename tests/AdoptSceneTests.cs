@@ -215,9 +215,18 @@ public class AdoptSceneTests : Play
     public void Couple_ShowsBothDevilsLikesAndNames_WarningAndFullLove_BreakUp()
     {
         PlayerPrefs.SetInt("souls", 100);
-        Adopted(0, 0, 40, "Devi");
-        Partner(0, 180, 60, "Pat");
+        Adopted(0, 0, 100, "Devi");
+        Partner(0, 180, 100, "Pat");
         Launch("AdoptScene");
+        Click("Canvas/slot0");
+        Assert.True(Shown("Canvas/couplePopup/love"));
+        Assert.False(Shown("Canvas/couplePopup/alert"));
+        Assert.False(Shown("Canvas/couplePopup/upButton"));
+        Assert.False(Shown("Canvas/couplePopup/5"));
+
+        PlayerPrefs.SetInt("adoptSlot0like", 40);
+        PlayerPrefs.SetInt("adoptSlot0partnerLike", 60);
+        Click("Canvas/couplePopup/closeButton");
         Click("Canvas/slot0");
         // Facing front, the devil takes the right side.
         Assert.Equal("40/100", TextAt("Canvas/couplePopup/5/text"));
@@ -237,14 +246,6 @@ public class AdoptSceneTests : Play
         Click("Canvas/slot0");
         Assert.False(Shown("Canvas/couplePopup/alert"));
         Assert.False(PlayerPrefs.HasKey("adoptSlot0canBreak"));
-
-        PlayerPrefs.SetInt("adoptSlot0like", 100);
-        PlayerPrefs.SetInt("adoptSlot0partnerLike", 100);
-        Click("Canvas/couplePopup/closeButton");
-        Click("Canvas/slot0");
-        Assert.True(Shown("Canvas/couplePopup/love"));
-        Assert.False(Shown("Canvas/couplePopup/upButton"));
-        Assert.False(Shown("Canvas/couplePopup/5"));
 
         Click("Canvas/couplePopup/breakButton");
         Assert.Equal(LocalizationString.partnerBreakExplain, TextAt(Alert + "text"));

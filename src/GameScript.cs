@@ -144,6 +144,7 @@ public class GameScript : MonoBehaviour {
     public void cardClick(int which) {
         GameObject clicked = cardImages[which]; //클릭한 object 저장
         CardScript script = clicked.GetComponent<CardScript>();
+        if (gameStatus == (int)GameStatus.gameOver) return; // Once the time has run out, cards no longer turn.
         if (script.cardStatus == (int)CardStatus.hide) { //숨겨진 카드인경우 
             if (currentCardFlip[0] == -1) {
                 currentCardFlip[0] = which;

@@ -279,6 +279,8 @@ public class MainScript : MonoBehaviour {
         // back) would stall the countdown, so the store is reset to full instead.
         if (isSoulFull == false && lastSoulTime > System.DateTime.Now.Ticks)
         {
+            isSoulFull = true;
+            PlayerPrefs.SetInt("isSoulFull", 1);
             PlayerPrefs.SetInt("soulsToTap", SOUL_MAX);
             timeRemain.gameObject.SetActive(false);
             PlayerPrefs.SetString("lastSoulTime", System.DateTime.Now.Ticks + "");
@@ -1176,7 +1178,7 @@ public class MainScript : MonoBehaviour {
         for (int i = 0; i < menuString.Length; i++)
         {
             int offset = -1;
-            if (i == 5 || i == 9) offset = 0;
+            if (i == 5 || i == 9 || i == 11) offset = 0;
             int itemNum = PlayerPrefs.GetInt("slot" + slotNum + menuString[i], offset);
             PlayerPrefs.SetInt(menuString[i], itemNum);
         }
